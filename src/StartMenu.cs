@@ -243,7 +243,7 @@ public class StartMenu : MonoBehaviour {
 			
 			// Base scale from s. The table below overrides it per language and row of s, e.g.
 			// {"fr","3","0.007"} scales the French OK label to 0.007.
-			float fl=float.Parse(s[i,2]);
+			float fl=float.Parse(s[i,2], System.Globalization.CultureInfo.InvariantCulture);
 		
 			// Exceptions for specific languages
 									
@@ -309,7 +309,7 @@ public class StartMenu : MonoBehaviour {
 				
 				if (PlayerPrefs.GetString("language").Equals(lis[q,0]) && i==int.Parse(lis[q,1])) {
 					
-					fl=float.Parse(lis[q,2]);
+					fl=float.Parse(lis[q,2], System.Globalization.CultureInfo.InvariantCulture);
 					
 				} 
 			
