@@ -14,7 +14,10 @@ public static class Program {
 	static void Main() {
 		Start("playerprefs.txt");
 		string line;
-		while (!Application.quit && (line = Console.ReadLine()) != null) { Run(line); }
+		while (!Application.quit && (line = Console.ReadLine()) != null) {
+			try { Run(line); }
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) { Console.WriteLine("bad command: " + line); }
+		}
 	}
 
 	// A launch: a fresh game state, then scene 0 after its Awake and Start.
@@ -39,14 +42,22 @@ public static class Program {
 			Console.WriteLine("no active object " + w[1]);
 			return;
 		}
+		// A contact needs the enabled colliders of two active objects.
+		GameObject other = w.Length > 2 ? GameObject.Find(w[2]) : null;
+		Collider a = o ? o.GetComponent<Collider>() : null;
+		Collider b = other ? other.GetComponent<Collider>() : null;
+		if ((w[0] == "trigger" || w[0] == "collide") && !(a && a.enabled && b && b.enabled)) {
+			Console.WriteLine("no contact");
+			return;
+		}
 		switch (w[0]) {
 			case "wait":
 				for (int i = (int)Math.Round(double.Parse(w[1], CultureInfo.InvariantCulture) / 0.02); i > 0 && !Application.quit; i--) { Engine.Step(); }
 				break;
 			case "click":
-				UnityEngine.UI.Button b = o.GetComponent<UnityEngine.UI.Button>();
-				if (b) {
-					b.onClick();
+				UnityEngine.UI.Button button = o.GetComponent<UnityEngine.UI.Button>();
+				if (button) {
+					button.onClick();
 				} else {
 					Engine.Send(o, "OnMouseDown", null);
 					Engine.Step();
@@ -65,13 +76,12 @@ public static class Program {
 				Input.touches = Input.touches.Append(t).ToArray();
 				break;
 			case "trigger":
-				Engine.Send(o, "OnTriggerEnter", GameObject.Find(w[2]).GetComponent<Collider>());
+				Engine.Send(o, "OnTriggerEnter", b);
 				Engine.Step();
 				break;
 			case "collide":
-				GameObject other = GameObject.Find(w[2]);
-				Engine.Send(o, "OnCollisionEnter", new Collision { collider = other.GetComponent<Collider>() });
-				Engine.Send(other, "OnCollisionEnter", new Collision { collider = o.GetComponent<Collider>() });
+				Engine.Send(o, "OnCollisionEnter", new Collision { collider = b });
+				Engine.Send(other, "OnCollisionEnter", new Collision { collider = a });
 				Engine.Step();
 				break;
 			case "closead":

@@ -40,7 +40,7 @@ namespace UnityEngine {
 			return a + (b - a) * t;
 		}
 
-		internal static string F(float f) { return f.ToString("0.#####", CultureInfo.InvariantCulture); }
+		internal static string F(float f) { return (f == 0 ? 0 : f).ToString("0.#####", CultureInfo.InvariantCulture); }
 
 		public override string ToString() { return "(" + F(x) + ", " + F(y) + ", " + F(z) + ")"; }
 	}

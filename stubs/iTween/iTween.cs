@@ -11,7 +11,7 @@ public class iTween : MonoBehaviour {
 	Hashtable args;
 	float time = 1;
 	float delay;
-	float elapsed;
+	double elapsed;
 	EaseType ease;
 	bool running;
 	Vector3 from;
@@ -64,7 +64,7 @@ public class iTween : MonoBehaviour {
 
 	void Update() {
 		elapsed += Time.deltaTime;
-		if (elapsed < delay - 1e-4f) { return; }
+		if (elapsed < delay - 1e-6) { return; }
 		if (!running) {
 			running = true;
 			from = Value;
@@ -72,8 +72,8 @@ public class iTween : MonoBehaviour {
 			else if (kind == "scale") { to = new Vector3(Get("x", from.x), Get("y", from.y), Get("z", from.z)); }
 			else { to = new Vector3(Get("alpha", from.x), 0, 0); }
 		}
-		float p = Math.Min(1, (elapsed - delay) / time + 1e-4f);
-		if (p > 1 - 2e-4f) { p = 1; }
+		float p = (float)((elapsed - delay) / time);
+		if (p > 1 - 1e-6f) { p = 1; }
 		float k = ease == EaseType.linear ? p : p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
 		Value = from + (to - from) * k;
 		if (p >= 1) { enabled = false; Destroy(this); }
