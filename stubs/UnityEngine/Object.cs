@@ -23,16 +23,17 @@ namespace UnityEngine {
 		}
 
 		public static Object Instantiate(Object original) {
-			GameObject c = Clone((GameObject)original, null);
-			c.name += "(Clone)";
-			Engine.Awaken(c);
-			return c;
+			Transform t = ((GameObject)original).transform;
+			return Instantiate(original, t.position, t.rotation);
 		}
 
+		// The clone is placed before its scripts get Awake.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject c = (GameObject)Instantiate(original);
+			GameObject c = Clone((GameObject)original, null);
+			c.name += "(Clone)";
 			c.transform.position = position;
 			c.transform.rotation = rotation;
+			Engine.Awaken(c);
 			return c;
 		}
 
