@@ -8,12 +8,16 @@ public class MenuButton : MonoBehaviour {
 	public Material tickedYellow;
 	private GameObject loading;
 
+	void Awake () {
+	
+		// GameObject.Find only sees active objects, and every Awake runs before any Start, so the
+		// loading screen is found here before the arena3 button's Start hides it.
+		loading=GameObject.Find("LoadingScreen");
+	
+	}
+
 	// Use this for initialization
 	void Start () {
-	
-		// GameObject.Find only sees active objects, so the loading screen is looked up before the
-		// arena3 button hides it below.
-		loading=GameObject.Find("LoadingScreen");
 		
 		if (gameObject.name.Equals("audioButton")) {
 			

@@ -165,6 +165,16 @@ public class GameTests : IDisposable {
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Equal(0.06910482f, GameObject.Find("man").transform.position.x);
+		// Unity fixes no Start order: arena3's Start, which hides the loading screen, may come first.
+		Engine.scenes[0] = () => {
+			Scenes.Menu();
+			GameObject arena3 = Engine.objects.Find(o => o.name == "arena3");
+			Engine.objects.Remove(arena3);
+			Engine.objects.Insert(0, arena3);
+		};
+		Engine.Load(0);
+		Run("click arena1");
+		Assert.Equal(1, Application.loadedLevel);
 	}
 
 	[Fact]
