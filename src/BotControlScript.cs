@@ -10,10 +10,10 @@ public class BotControlScript : MonoBehaviour {
 private bool jumpBool = false;
 private bool rollBool = false;
 
-private GUITexture jumpB;
-private GUITexture jumpBb;
-private GUITexture rollB;
-private GUITexture rollBb;
+private GUITexture jumpButton;
+private GUITexture jumpButtonBack;
+private GUITexture rollButton;
+private GUITexture rollButtonBack;
 
 private Color on;
 private Color off;
@@ -61,27 +61,27 @@ private AudioSource[] rollSound = new AudioSource[3];
 
 	void  Start ()
     {
-		jumpB = GameObject.Find("JumpButton").GetComponent<GUITexture>();
-		jumpBb = GameObject.Find("JumpButtonBack").GetComponent<GUITexture>();
-		rollB = GameObject.Find("RollButton").GetComponent<GUITexture>();
-		rollBb = GameObject.Find("RollButtonBack").GetComponent<GUITexture>();
+		jumpButton = GameObject.Find("JumpButton").GetComponent<GUITexture>();
+		jumpButtonBack = GameObject.Find("JumpButtonBack").GetComponent<GUITexture>();
+		rollButton = GameObject.Find("RollButton").GetComponent<GUITexture>();
+		rollButtonBack = GameObject.Find("RollButtonBack").GetComponent<GUITexture>();
 
 		float screenSize = Screen.height/4.5f;
 		float space = screenSize*0.25f;
 
 		// The jump button sits two button widths plus two gaps left of screen centre, one gap
 		// above the bottom. On a 1080 px tall screen a button is 240 px and a gap 60 px.
-		jumpB.pixelInset = new Rect(Screen.width/2-(space*2+screenSize*2),0-Screen.height/2+space,screenSize,screenSize);
-		jumpBb.pixelInset = new Rect(jumpB.pixelInset.x,jumpB.pixelInset.y,screenSize,screenSize);
+		jumpButton.pixelInset = new Rect(Screen.width/2-(space*2+screenSize*2),0-Screen.height/2+space,screenSize,screenSize);
+		jumpButtonBack.pixelInset = new Rect(jumpButton.pixelInset.x,jumpButton.pixelInset.y,screenSize,screenSize);
 
-		rollB.pixelInset = new Rect(jumpB.pixelInset.x+(screenSize+space),jumpB.pixelInset.y,screenSize,screenSize);
-		rollBb.pixelInset = new Rect(rollB.pixelInset.x,rollB.pixelInset.y,screenSize,screenSize);
+		rollButton.pixelInset = new Rect(jumpButton.pixelInset.x+(screenSize+space),jumpButton.pixelInset.y,screenSize,screenSize);
+		rollButtonBack.pixelInset = new Rect(rollButton.pixelInset.x,rollButton.pixelInset.y,screenSize,screenSize);
 
 		on = new Color(1.0f,1.0f,1.0f,1.0f);
 		off = new Color(1.0f,1.0f,1.0f,0.25f);
 
-		jumpBb.GetComponent<GUITexture>().color = off;
-		rollBb.GetComponent<GUITexture>().color = off;
+		jumpButtonBack.GetComponent<GUITexture>().color = off;
+		rollButtonBack.GetComponent<GUITexture>().color = off;
 
 		movementJoystick.JoystickMovedEvent += new JoystickMoveEventHandler(AnimateMovement);
         movementJoystick.FingerLiftedEvent += new FingerLiftedEventHandler(StoppedMoving);
@@ -128,11 +128,11 @@ private AudioSource[] rollSound = new AudioSource[3];
 
 		if(s.Equals("Jump"))
 		{
-			jumpBb.GetComponent<GUITexture>().color = color;
+			jumpButtonBack.GetComponent<GUITexture>().color = color;
 		}
 		if(s.Equals("Roll"))
 		{
-			rollBb.GetComponent<GUITexture>().color = color;
+			rollButtonBack.GetComponent<GUITexture>().color = color;
 		}
 	}
 
@@ -142,23 +142,23 @@ private AudioSource[] rollSound = new AudioSource[3];
 		// elsewhere. The jump branch is tested first, so an Ended touch clears jump before roll.
 		foreach(Touch t in Input.touches)
 		{
-			if(t.phase==TouchPhase.Began && jumpBb.HitTest(t.position))
+			if(t.phase==TouchPhase.Began && jumpButtonBack.HitTest(t.position))
 			{
-				jumpBb.color = on;
+				jumpButtonBack.color = on;
 				jumpBool = true;
 			}
 			else if(t.phase==TouchPhase.Ended && jumpBool)
 			{
-				jumpBb.color = off;
+				jumpButtonBack.color = off;
 				jumpBool = false;
-			}else if(t.phase==TouchPhase.Began && rollBb.HitTest(t.position))
+			}else if(t.phase==TouchPhase.Began && rollButtonBack.HitTest(t.position))
 			{
 				rollBool = true;
-				rollBb.color = on;
+				rollButtonBack.color = on;
 			}
 			else if(t.phase==TouchPhase.Ended && rollBool)
 			{
-				rollBb.color = off;
+				rollButtonBack.color = off;
 				rollBool = false;
 			}
 		}
@@ -384,7 +384,7 @@ private AudioSource[] rollSound = new AudioSource[3];
 	/// <summary>
 	/// Hip constraints are released a moment after the hit so the ragdoll can fall freely.
 	/// </summary>
-	IEnumerator ClearC()
+	IEnumerator ClearHipConstraints()
 	{
 		yield return new WaitForSeconds(0.01f);
 		GameObject.Find("Hip").GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
@@ -431,7 +431,7 @@ private AudioSource[] rollSound = new AudioSource[3];
 
 		iTween.MoveBy(GameObject.Find("endBlock"),iTween.Hash("x",1.6,"easeType","easeInOutQuad","time",1.25,"delay",2));
 
-		StartCoroutine(ClearC());
+		StartCoroutine(ClearHipConstraints());
 	}
 
 	void OnCollisionEnter(Collision col)

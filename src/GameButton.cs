@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class GameButton : MonoBehaviour {
-	private bool dialogShown;
+	private bool levelLoading;
 
 
 
@@ -21,14 +21,14 @@ public class GameButton : MonoBehaviour {
 	{
 		// After the first release, all presses are ignored so the scene load can't be triggered
 		// twice.
-		if(dialogShown)return;
+		if(levelLoading)return;
 		GetComponent<TextMesh>().color = Color.cyan;
 	}
 
 	void OnMouseUp()
 	{
-		if(dialogShown)return;
-		dialogShown = true;
+		if(levelLoading)return;
+		levelLoading = true;
 
 		int level = 1;
 		// Buttons named menu... load scene 0; any other name loads scene 1.

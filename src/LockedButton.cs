@@ -4,13 +4,13 @@ public class LockedButton : MonoBehaviour {
 	
 	public Material on;
 	public Material off;
-	private GameObject theparent;
+	private GameObject textObject;
 	
 	// Use this for initialization
 	void Start () {
 		
 		// The text object has this object's name without "back", e.g. "okback" finds "ok".
-		theparent=GameObject.Find(name.Replace("back",string.Empty));
+		textObject=GameObject.Find(name.Replace("back",string.Empty));
 		
 	}
 	
@@ -22,17 +22,17 @@ public class LockedButton : MonoBehaviour {
 	void OnMouseDown() {
 		
 		GetComponent<Renderer>().material=on;
-		theparent.GetComponent<TextMesh>().color=Color.cyan;
+		textObject.GetComponent<TextMesh>().color=Color.cyan;
 		
 	}
 
 	void OnMouseUp() {
 		
-		if (theparent.name.Equals("purchase")) {
+		if (textObject.name.Equals("purchase")) {
 			
-		} else if (theparent.name.Equals("restore")) {
+		} else if (textObject.name.Equals("restore")) {
 			
-		} else if (theparent.name.Equals("ok")) {
+		} else if (textObject.name.Equals("ok")) {
 	
 			GameObject.Find("Floor").GetComponent<StartMenu>().showLocked(false,0);
 				
@@ -40,7 +40,7 @@ public class LockedButton : MonoBehaviour {
 		
 		// The material and text colour are reset for every button, whichever branch ran.
 		GetComponent<Renderer>().material=off;
-		theparent.GetComponent<TextMesh>().color=Color.white;
+		textObject.GetComponent<TextMesh>().color=Color.white;
 		
 	}
 	

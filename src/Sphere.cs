@@ -17,7 +17,7 @@ public class Sphere : MonoBehaviour {
 		
 	}
 
-	IEnumerator D() {
+	IEnumerator DestroyAfterShrink() {
 		
 		yield return new WaitForSeconds(0.5f); 
 		
@@ -27,11 +27,11 @@ public class Sphere : MonoBehaviour {
 
 	public void getRid() {
 		
-		// Shrinks to zero over 0.5 s. D destroys the object after the same 0.5 s, so the shrink
-		// finishes first.
+		// Shrinks to zero over 0.5 s. DestroyAfterShrink destroys the object after the same 0.5 s,
+		// so the shrink finishes first.
 		iTween.ScaleTo(gameObject,iTween.Hash("x",0,"y",0,"z",0,"time",0.5f,"easetype",iTween.EaseType.linear));
 
-		StartCoroutine(D());
+		StartCoroutine(DestroyAfterShrink());
 		
 	}
 

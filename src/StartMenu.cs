@@ -225,15 +225,15 @@ public class StartMenu : MonoBehaviour {
 			if (i==6 || i==7 || i==8) { go=GameObject.Find(s[i,1]).transform.FindChild("title").gameObject;
 			} else { go=GameObject.Find(s[i,1]); }
 						
-			bool other2=false;
+			bool builtIn=false;
 			
 			foreach(string st in new string[] { "en","es","it","fr","de","nl","da","no","sv","fi","et" } ){ 
 				
-				if (st.Equals(PlayerPrefs.GetString("language"))) { other2=true; }
+				if (st.Equals(PlayerPrefs.GetString("language"))) { builtIn=true; }
 				
 			}
 			
-			if (other2) { f=other; }
+			if (builtIn) { f=other; }
 
 			go.GetComponent<TextMesh>().font=f; 
 			// TextMesh draws with its renderer's material, so it must be the new font's material
