@@ -80,8 +80,8 @@ private AudioSource[] rollSound = new AudioSource[3];
 		on = new Color(1.0f,1.0f,1.0f,1.0f);
 		off = new Color(1.0f,1.0f,1.0f,0.25f);
 
-		jumpButtonBack.GetComponent<GUITexture>().color = off;
-		rollButtonBack.GetComponent<GUITexture>().color = off;
+		jumpButtonBack.color = off;
+		rollButtonBack.color = off;
 
 		movementJoystick.JoystickMovedEvent += new JoystickMoveEventHandler(AnimateMovement);
         movementJoystick.FingerLiftedEvent += new FingerLiftedEventHandler(StoppedMoving);
@@ -128,11 +128,11 @@ private AudioSource[] rollSound = new AudioSource[3];
 
 		if(s.Equals("Jump"))
 		{
-			jumpButtonBack.GetComponent<GUITexture>().color = color;
+			jumpButtonBack.color = color;
 		}
 		if(s.Equals("Roll"))
 		{
-			rollButtonBack.GetComponent<GUITexture>().color = color;
+			rollButtonBack.color = color;
 		}
 	}
 

@@ -69,7 +69,7 @@ public class Game : MonoBehaviour {
 			if(!built_in)
 			{
 				txtMesh.GetComponent<TextMesh>().font = newFont;
-				txtMesh.GetComponent<TextMesh>().GetComponent<Renderer>().material = newFont.material;
+				txtMesh.GetComponent<Renderer>().material = newFont.material;
 			}
 
 			txtMesh.GetComponent<TextMesh>().text = s;

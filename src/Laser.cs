@@ -48,7 +48,7 @@ public class Laser : MonoBehaviour {
 			
 			transform.position+=v;
 			
-			v=new Vector3(transform.position.x,transform.position.y,transform.position.z);
+			v=transform.position;
 			
 			// The direction flips only after the limit is passed, so the laser can overshoot by
 			// one frame's step.
@@ -58,7 +58,7 @@ public class Laser : MonoBehaviour {
 			
 			transform.position-=v;
 			
-			v=new Vector3(transform.position.x,transform.position.y,transform.position.z);
+			v=transform.position;
 			
 			if (v[axis]<downLimit) { up=true; }
 			

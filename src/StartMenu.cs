@@ -238,7 +238,7 @@ public class StartMenu : MonoBehaviour {
 			go.GetComponent<TextMesh>().font=f; 
 			// TextMesh draws with its renderer's material, so it must be the new font's material
 			// or the glyphs come from the wrong texture.
-			go.GetComponent<TextMesh>().GetComponent<Renderer>().material=f.material;
+			go.GetComponent<Renderer>().material=f.material;
 			go.GetComponent<TextMesh>().text=str;
 			
 			// Base scale from s. The table below overrides it per language and row of s, e.g.
