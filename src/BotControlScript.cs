@@ -408,12 +408,12 @@ private AudioSource[] rollSound = new AudioSource[3];
 		hitSound.Play();
 
 		GameObject.Find("Floor").GetComponent<AudioSource>().Stop();
-		GameObject.Find("Game").GetComponent<Game>().finished=true;
+		game.finished=true;
 
 		GameObject.Find("GUI Camera").SetActive(false);
 		GameObject.Find("GUI").SetActive(false);
 
-		int p = GameObject.Find("Game").GetComponent<Game>().total;
+		int p = game.total;
 
 		int level = game.levelNo;
 		// Keeps the best score per level under "score" plus the level number; a lower score never
